@@ -1,0 +1,28 @@
+using UnityEngine;
+
+public class CamGyro : MonoBehaviour {
+
+    private GameObject camParent;
+
+	void Start ()
+    {
+        // The new parent takes yaw and this camera takes pitch. Keeping the two rotations on
+        // separate transforms keeps turning around the parent's up axis.
+        camParent = new GameObject("CamParent");
+        camParent.transform.position = transform.position;
+        transform.parent = camParent.transform;
+
+        Input.gyro.enabled = true;
+    }
+	
+	void Update ()
+    {
+        UseGyro();
+	}
+
+    void UseGyro()
+    {
+        camParent.transform.Rotate(0f, -Input.gyro.rotationRateUnbiased.y, 0f);
+        transform.Rotate(-Input.gyro.rotationRateUnbiased.x, 0f, 0f);
+    }
+}
