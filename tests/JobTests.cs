@@ -185,7 +185,8 @@ public class JobTests
         Assert.Equal((false, false, true), (player.firstPerson.enabled, player.weaponCam.enabled, player.deathCam.enabled));
         Assert.Equal(30, playGames.scores["LEADERBOARD_SCORE_ID"]);
         Assert.Equal(2, playGames.scores["LEADERBOARD_HEADSHOTS_ID"]);
-        for (int i = 0; i < 7; i++) Program.Step("");
+        for (int i = 0; i < 5; i++) Program.Step("");
+        Assert.Contains("zombie food", Program.Step(""));
         Assert.DoesNotContain("zombie food", Program.Step(""));
     }
 
