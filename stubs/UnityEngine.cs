@@ -35,7 +35,7 @@ namespace UnityEngine
         public static Vector3 MoveTowards(Vector3 current, Vector3 target, float maxDistanceDelta)
         {
             Vector3 to = target - current;
-            return to.magnitude <= maxDistanceDelta ? target : current + to / to.magnitude * maxDistanceDelta;
+            return to.magnitude <= maxDistanceDelta ? target : current + to.normalized * maxDistanceDelta;
         }
         public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
         public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
@@ -263,8 +263,10 @@ namespace UnityEngine
                     Vector3 toCentre = o.transform.position - ray.origin;
                     float along = Vector3.Dot(toCentre, ray.direction);
                     float inside = c.radius * c.radius - (Vector3.Dot(toCentre, toCentre) - along * along);
-                    float distance = inside < 0 ? -1 : along - System.MathF.Sqrt(inside);
-                    if (distance < 0 && inside >= 0) distance = along + System.MathF.Sqrt(inside);
+                    if (inside < 0) continue;
+                    // The near side of the sphere, or the far side when the ray starts inside it.
+                    float half = System.MathF.Sqrt(inside);
+                    float distance = along >= half ? along - half : along + half;
                     if (distance >= 0 && distance <= nearest)
                     {
                         nearest = distance;
