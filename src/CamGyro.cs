@@ -22,7 +22,7 @@ public class CamGyro : MonoBehaviour {
 
     void UseGyro()
     {
-        camParent.transform.Rotate(0f, -Input.gyro.rotationRateUnbiased.y, 0f);
-        transform.Rotate(-Input.gyro.rotationRateUnbiased.x, 0f, 0f);
+        camParent.transform.Rotate(0f, -Input.gyro.rotationRateUnbiased.y * Mathf.Rad2Deg * Time.deltaTime, 0f);
+        transform.Rotate(-Input.gyro.rotationRateUnbiased.x * Mathf.Rad2Deg * Time.deltaTime, 0f, 0f);
     }
 }

@@ -324,6 +324,11 @@ namespace UnityEngine
         }
     }
 
+    public static class Mathf
+    {
+        public const float Rad2Deg = 180f / (float)System.Math.PI;
+    }
+
     public static class Time
     {
         public static float deltaTime { get; internal set; }

@@ -52,7 +52,7 @@ public class JobTests
     {
         Begin();
         Zombies zombie = FirstZombie();
-        float pitch = MathF.Atan2(0.8f, zombie.transform.position.z) * 180f / MathF.PI;
+        float pitch = MathF.Atan2(0.8f, zombie.transform.position.z) / 0.5f;
         Program.Step($"Fire1 gyro {pitch} 0 0");
         Assert.Equal(1, Player.headShots);
         Assert.False(GameObject.FindGameObjectWithTag("Head").GetComponent<Collider>().enabled);
@@ -113,7 +113,7 @@ public class JobTests
         Begin("pistol");
         FirstZombie();
         int zombies = GameObject.FindGameObjectsWithTag("Zombies").Length;
-        Program.Step("Fire1 gyro 0 -90 0");
+        Program.Step($"Fire1 gyro 0 {-MathF.PI} 0");
         Assert.Equal(zombies - 1, GameObject.FindGameObjectsWithTag("Zombies").Length);
         Assert.Null(GameObject.FindGameObjectWithTag("PowerUp"));
     }
@@ -123,7 +123,7 @@ public class JobTests
     {
         Begin("pistol");
         GameObject weapon = GameObject.FindGameObjectWithTag("Weapon");
-        Program.Step("Fire1 gyro 0 90 0");
+        Program.Step($"Fire1 gyro 0 {MathF.PI} 0");
         Assert.Equal(new[] { weapon }, UnityEngine.Object.FindObjectOfType<WeaponManager>().Weapons);
         Assert.False(weapon.activeSelf);
     }
@@ -248,8 +248,9 @@ public class JobTests
     {
         Begin();
         Transform camera = Camera.main.transform;
-        Program.Step("gyro 30 -90 0");
-        Assert.Equal(Quaternion.Euler(0, 90, 0) * Vector3.forward, camera.parent.forward);
+        // Radians a second over a 0.5 s frame: 30 degrees up and 90 to the right.
+        Program.Step($"gyro {MathF.PI / 3} {-MathF.PI} 0");
+        Assert.Equal(1f, camera.parent.forward.x, 3);
         Assert.Equal(0.5f, camera.forward.y, 3);
         Assert.Equal(0f, camera.forward.z, 3);
     }
