@@ -326,7 +326,7 @@ namespace UnityEngine
 
     public static class Mathf
     {
-        public const float Rad2Deg = 180f / (float)System.Math.PI;
+        public const float Rad2Deg = 180f / System.MathF.PI;
     }
 
     public static class Time
