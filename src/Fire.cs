@@ -110,15 +110,13 @@ public class Fire : MonoBehaviour
             if (hit.transform.CompareTag("Zombies"))
             {
                 float damageAngle = Random.Range(0, 360);
-                Zombies health = hit.collider.GetComponent<Zombies>();
-                health.health -= damage;
-                Vector3 hitPos = hit.point;
-                hitPos = new Vector3(hitPos.x, hitPos.y, hitPos.z);
-                Instantiate(bloodSplatter, hitPos, hit.transform.rotation);
+                Zombies zombie = hit.collider.GetComponent<Zombies>();
+                zombie.health -= damage;
+                Instantiate(bloodSplatter, hit.point, hit.transform.rotation);
                 hit.rigidbody.AddForce(transform.forward * hitForce, ForceMode.Impulse);
             }
             // Disabling the head collider means each head counts only once.
-            if (hit.collider.tag == ("Head"))
+            if (hit.collider.tag == "Head")
             {
                 hit.collider.enabled = false;
                 Player.headShots += 1;

@@ -94,11 +94,9 @@ public class Pistol : MonoBehaviour
             if (hit.transform.CompareTag("Zombies"))
             {
                 float damageAngle = Random.Range(0, 360);
-                Zombies health = hit.collider.GetComponent<Zombies>();
-                health.health -= damage;
-                Vector3 hitPos = hit.point;
-                hitPos = new Vector3(hitPos.x, hitPos.y, hitPos.z);
-                Instantiate(bloodSplatter, hitPos, hit.transform.rotation);
+                Zombies zombie = hit.collider.GetComponent<Zombies>();
+                zombie.health -= damage;
+                Instantiate(bloodSplatter, hit.point, hit.transform.rotation);
             }
             // Shooting a power-up destroys one object tagged Zombies, whichever is found first,
             // and the power-up itself.
