@@ -43,9 +43,9 @@ public class Player : MonoBehaviour
         Instance = this;
         // Play starts with the first-person and weapon cameras on and the death camera off. Update
         // reverses this once health reaches zero.
-        firstPerson.GetComponent<Camera>().enabled = true;
-        deathCam.GetComponent<Camera>().enabled = false;
-        weaponCam.GetComponent<Camera>().enabled = true;
+        firstPerson.enabled = true;
+        deathCam.enabled = false;
+        weaponCam.enabled = true;
     }
 
     public void Update()
@@ -135,7 +135,7 @@ public class Player : MonoBehaviour
 
         if (bodyCount == 50 && PlayGamesPlatform.Instance.localUser.authenticated)
         {
-            PlayGamesPlatform.Instance.ReportProgress("ACHIEVEMENT_MASSHABITUAL_KILLER_ID", 100.0f, (bool succes) =>
+            PlayGamesPlatform.Instance.ReportProgress("ACHIEVEMENT_MASSHABITUAL_KILLER_ID", 100.0f, (bool success) =>
             {
             });
         }
